@@ -1,0 +1,11 @@
+// Stand-in for the XNA Framework 3.1: MessageBoxIcon, the icon of a Guide message box.
+namespace Microsoft.Xna.Framework.GamerServices
+{
+    public enum MessageBoxIcon
+    {
+        None = 0,
+        Error = 1,
+        Warning = 2,
+        Alert = 3,
+    }
+}

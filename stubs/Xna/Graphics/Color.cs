@@ -1,0 +1,126 @@
+// Stand-in for the XNA Framework 3.1: the Color struct (in the Graphics namespace, as in 3.1).
+using System;
+
+namespace Microsoft.Xna.Framework.Graphics
+{
+    public struct Color : IEquatable<Color>
+    {
+        byte _r;
+        byte _g;
+        byte _b;
+        byte _a;
+
+        public Color(byte r, byte g, byte b, byte a)
+        {
+            _r = r;
+            _g = g;
+            _b = b;
+            _a = a;
+        }
+
+        /// <summary>
+        /// Each channel is clamped to 0..255.
+        /// </summary>
+        public Color(int r, int g, int b, int a)
+        {
+            _r = (byte)Math.Clamp(r, 0, 255);
+            _g = (byte)Math.Clamp(g, 0, 255);
+            _b = (byte)Math.Clamp(b, 0, 255);
+            _a = (byte)Math.Clamp(a, 0, 255);
+        }
+
+        public byte R
+        {
+            get { return _r; }
+            set { _r = value; }
+        }
+
+        public byte G
+        {
+            get { return _g; }
+            set { _g = value; }
+        }
+
+        public byte B
+        {
+            get { return _b; }
+            set { _b = value; }
+        }
+
+        public byte A
+        {
+            get { return _a; }
+            set { _a = value; }
+        }
+
+        public static Color TransparentBlack
+        {
+            get { return new Color(0, 0, 0, 0); }
+        }
+
+        public static Color Black
+        {
+            get { return new Color(0, 0, 0, 255); }
+        }
+
+        public static Color White
+        {
+            get { return new Color(255, 255, 255, 255); }
+        }
+
+        public static Color Gray
+        {
+            get { return new Color(128, 128, 128, 255); }
+        }
+
+        public static Color Red
+        {
+            get { return new Color(255, 0, 0, 255); }
+        }
+
+        public static Color Green
+        {
+            get { return new Color(0, 128, 0, 255); }
+        }
+
+        public static Color Blue
+        {
+            get { return new Color(0, 0, 255, 255); }
+        }
+
+        public static Color Yellow
+        {
+            get { return new Color(255, 255, 0, 255); }
+        }
+
+        public static bool operator ==(Color a, Color b)
+        {
+            return a._r == b._r && a._g == b._g && a._b == b._b && a._a == b._a;
+        }
+
+        public static bool operator !=(Color a, Color b)
+        {
+            return !(a == b);
+        }
+
+        public bool Equals(Color other)
+        {
+            return this == other;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is Color && this == (Color)obj;
+        }
+
+        public override int GetHashCode()
+        {
+            return HashCode.Combine(_r, _g, _b, _a);
+        }
+
+        public override string ToString()
+        {
+            return "{R:" + _r + " G:" + _g + " B:" + _b + " A:" + _a + "}";
+        }
+    }
+}
