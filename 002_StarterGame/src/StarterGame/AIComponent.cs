@@ -558,9 +558,9 @@ namespace StarterGame
                             }
                             else
                             {
-                                Quaternion currentQuat = _mySceneComponent.Rotation;
+                                currentQuat = _mySceneComponent.Rotation;
                                 _enemyAngle = (float)Math.Atan2(velocity.Y, velocity.X) + ((float)Math.PI / 2.0f);
-                                Quaternion newQuat = Quaternion.CreateFromYawPitchRoll(0.0f, 0.0f, _enemyAngle);
+                                newQuat = Quaternion.CreateFromYawPitchRoll(0.0f, 0.0f, _enemyAngle);
 
                                 if (Epsilon.FloatIsNotZero(newQuat.W - currentQuat.W) ||
                                     Epsilon.FloatIsNotZero(newQuat.Z - currentQuat.Z))

@@ -12,6 +12,7 @@ using GarageGames.Torque.XNA;
 using T3D = GarageGames.Torque.T3D;
 using GUI = GarageGames.Torque.GUI;
 using MathUtil = GarageGames.Torque.MathUtil;
+using RigidCollision = GarageGames.Torque.T3D.RigidCollision;
 
 namespace StarterGame
 {

@@ -14,7 +14,7 @@ namespace StarterGame
     /// <summary>
     /// Implements a _component that is mounted to other stationary or moveable components
     /// </summary>
-    public class MountedEquipmentComponent : TorqueComponent
+    public class MountedEquipmentComponent : TorqueComponent, IMountedEquipment
     {
         /// <summary>
         /// Reference to item slot this is attached to

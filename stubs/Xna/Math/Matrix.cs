@@ -123,6 +123,11 @@ namespace Microsoft.Xna.Framework
             return FromNumerics(Num.Matrix4x4.CreateTranslation(position.ToNumerics()));
         }
 
+        public static Matrix CreateRotationX(float radians)
+        {
+            return FromNumerics(Num.Matrix4x4.CreateRotationX(radians));
+        }
+
         public static Matrix CreateScale(float scale)
         {
             return FromNumerics(Num.Matrix4x4.CreateScale(scale));

@@ -15,6 +15,18 @@ namespace Microsoft.Xna.Framework
             Y = y;
         }
 
+        public float Length()
+        {
+            return (float)Math.Sqrt(X * X + Y * Y);
+        }
+
+        public void Normalize()
+        {
+            float length = Length();
+            X /= length;
+            Y /= length;
+        }
+
         public static Vector2 Zero
         {
             get { return new Vector2(0.0f, 0.0f); }

@@ -1,0 +1,12 @@
+// Stand-in for the Torque X engine: how a control sizes horizontally with its parent.
+namespace GarageGames.Torque.GUI
+{
+    public enum HorizSizing
+    {
+        Right,
+        Width,
+        Left,
+        Center,
+        Relative,
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the Torque X engine: an object a finite state machine runs on.
+namespace GarageGames.Torque.T3D
+{
+    public interface IFSMObject
+    {
+        /// <summary>
+        /// The name of the state the machine is in.
+        /// </summary>
+        string CurrentState { get; }
+    }
+}
