@@ -15,7 +15,7 @@ namespace StarterGame
     /// the carried flag.
     /// </summary>
     [TorqueXmlSchemaType]
-    public class FPSPlayerControlComponent : T3DControlComponent, ITickObject, ISpawnable
+    public class FPSPlayerControlComponent : T3DControlComponent, ISpawnable
     {
         /// <summary>
         /// Inventory slot names of the weapons, in the order CycleWeapons goes through them.
@@ -73,8 +73,6 @@ namespace StarterGame
                 return;
             }
 
-            game.triggerPrevious = true;
-
             T3DMountedEquippableItemSlot weapon = _GetEquippedWeapon();
             if (weapon == null)
             {
@@ -84,11 +82,18 @@ namespace StarterGame
             int rounds = _GetRounds(weapon.Name);
             if (rounds <= 0)
             {
+                game.triggerPrevious = true;
                 _ShowReload(true);
                 return;
             }
 
-            weapon.Use();
+            // A shot the weapon refuses (its rate of fire) is tried again while the trigger is held.
+            if (!weapon.Use())
+            {
+                return;
+            }
+
+            game.triggerPrevious = true;
             game.useIter++;
             _SetRounds(weapon.Name, rounds - 1);
             _ShowReload(rounds - 1 <= 0);
@@ -209,7 +214,7 @@ namespace StarterGame
             }
         }
 
-        public virtual void ProcessTick(Move move, float dt)
+        public override void ProcessTick(Move move, float dt)
         {
             if (_rigid == null)
             {
@@ -257,10 +262,6 @@ namespace StarterGame
             _rigid.Velocity = velocity;
         }
 
-        public virtual void InterpolateTick(float k)
-        {
-        }
-
         public override void CopyTo(TorqueComponent obj)
         {
             base.CopyTo(obj);
@@ -274,7 +275,6 @@ namespace StarterGame
             base._PostRegister();
 
             _rigid = Owner.Components.FindComponent<T3DRigidComponent>();
-            ProcessList.Instance.AddTickCallback(Owner, this);
         }
 
         private BaseInventoryComponent _GetInventory()

@@ -41,6 +41,15 @@ namespace StarterGame
         }
 
         /// <summary>
+        /// A cloned slot carries no flag.
+        /// </summary>
+        protected override void _OnCloned()
+        {
+            base._OnCloned();
+            _flagStand = null;
+        }
+
+        /// <summary>
         /// The dropped flag takes over the stand; the slot carries none any more.
         /// </summary>
         protected override void _OnDropped(TorqueObject dropped)
