@@ -21,16 +21,6 @@ namespace StarterGame
         }
 
         /// <summary>
-        /// Healing stops here. Damage never clamps to it, so an owner set above it (the alpha
-        /// wolf at 200) keeps its health.
-        /// </summary>
-        public float MaxHealth
-        {
-            get { return _maxHealth; }
-            set { _maxHealth = value; }
-        }
-
-        /// <summary>
         /// Not copied: the owner's own components set it when registered (see AIComponent).
         /// </summary>
         [TorqueCloneIgnore]
@@ -41,7 +31,7 @@ namespace StarterGame
         }
 
         /// <summary>
-        /// A positive amount heals up to MaxHealth. A negative amount is damage from source: the
+        /// A positive amount heals. A negative amount is damage from source: the
         /// game type may refuse it, health does not go below 0, and HealthLowered is told; unless
         /// it returns false, the HUD bar of a player is updated and a player at 0 dies.
         /// </summary>
@@ -51,8 +41,7 @@ namespace StarterGame
 
             if (amount >= 0.0f)
             {
-                // Healing never lowers health that is already above the maximum.
-                _health = Math.Max(oldHealth, Math.Min(oldHealth + amount, _maxHealth));
+                _health = oldHealth + amount;
                 _UpdateHUD();
                 return;
             }
@@ -97,7 +86,6 @@ namespace StarterGame
 
             HealthComponent copy = (HealthComponent)obj;
             copy.Health = Health;
-            copy.MaxHealth = MaxHealth;
         }
 
         protected override void _RegisterInterfaces(TorqueObject owner)
@@ -131,7 +119,6 @@ namespace StarterGame
         }
 
         private float _health = 100.0f;
-        private float _maxHealth = 100.0f;
         private HealthLoweredDelegate _healthLowered = null;
     }
 }
