@@ -1,6 +1,7 @@
 // The level desertPhysics, rebuilt by code: its engine scene file is not in this repository. It
-// holds what the game looks up by name: the rigid manager, the Player, Enemy, EnemyBig and
-// FreeCamera templates, a spawn point per team, a turret, an elevator and the effect templates.
+// holds what the game looks up by name: the rigid manager, the Player, Enemy, EnemyBig,
+// FreeCamera and first-person weapon templates, a spawn point per team, a turret, an elevator
+// and the effect templates.
 using GarageGames.Torque.Core;
 using GarageGames.Torque.GameUtil;
 using GarageGames.Torque.T3D;
@@ -36,6 +37,14 @@ namespace DesertPhysics
             weaponRender.ShapeName = @"data\shapes\weapons\revolver\revolversingle.dts";
             weaponRender.SceneGroupName = "Weapon";
             weapon.Components.AddComponent(weaponRender);
+
+            // The first-person weapons that a two-player start rescales (GameType.StartGame).
+            foreach (string name in new[] { "MachineGunTemplate", "GrenadeLauncherTemplate" })
+            {
+                TorqueObject gun = _Template(name, null);
+                _AddScene(gun, "Weapon", Vector3.Zero);
+                gun.Components.AddComponent(new FPSEquipmentRenderComponent { SceneGroupName = "Weapon", FirstPersonAttachOffset = new Vector3(0, 0, 1) });
+            }
 
             TorqueObject player = _Template("Player", "Player");
             _AddBody(player, "Player", Vector3.Zero, new Vector3(1, 1, 2));

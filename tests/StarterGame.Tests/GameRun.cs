@@ -23,7 +23,7 @@ namespace StarterGame.Tests
         /// <summary>
         /// PLAY from the menu: the run is on.
         /// </summary>
-        public const string ToRun = ToMenu + "gamepad0 1024 1\ngamepad0 1024 0\nwait 100\n";
+        public const string ToRun = ToMenu + "gamepad0 1024 1\ngamepad0 1024 0\nwait 600\n";
 
         public static string Play(string script, Dictionary<string, Action> checks = null, bool fullVersion = false)
         {

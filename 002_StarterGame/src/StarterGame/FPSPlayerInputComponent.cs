@@ -229,6 +229,7 @@ namespace StarterGame
             // Gamepad action
             inputMap.BindAction(gamepad, 256, _QuickTurnLeft);
             inputMap.BindAction(gamepad, 512, _QuickTurnRight);
+            inputMap.BindAction(gamepad, 8192, ToggleControlObject);
 
             // Both bindings feed lever 0, the fire lever read in _UpdateInput.
             inputMap.BindMove(gamepad, 67108864, MoveMapTypes.LeverAnalog, 0);

@@ -195,6 +195,7 @@ namespace StarterGame
             gametotalTime = 0;
             timePassed = 0;
             seconds = 0;
+            milliseconds = 0;
             Instance.kills = 0;
             Instance.wolfBig = 20;
             // Create a default CTF game type.
@@ -1018,7 +1019,7 @@ namespace StarterGame
             // The clock only runs while a scene view exists, the player is alive and the engine
             // time scale is non-zero, so pauses and death stop it. The seconds count carries over
             // between frames and is reset only by LoadWerewolfHallow.
-            if (_sceneView != null && playerControl.IsAlive && Instance.Engine.GameTimeScale != 0)
+            if (_sceneView != null && objPlayer != null && playerControl.IsAlive && Instance.Engine.GameTimeScale != 0)
             {
                 _sceneView = TorqueObjectDatabase.Instance.FindObject<GUISceneview>("FPSSceneView0");
                 // Game time rather than real time is used here, so slow-motion time scales slow
