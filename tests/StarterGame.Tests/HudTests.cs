@@ -62,18 +62,18 @@ namespace StarterGame.Tests
             var seen = new List<string>();
             Action look = () =>
             {
-                GUIBitmap bar = Live.Hud<GUIBitmap>("HealthBar");
-                GUIText kills = Live.Hud<GUIText>("KillsIndicator");
-                seen.Add(bar.Size.X.ToString("0.##") + (bar.Visible ? " shown " : " hidden ") + Live.Hud<GUIBitmap>("FlagIndicator").Visible + " " + kills.Text + "@" + kills.Position.X);
+                GUIBitmap bar = RunScene.Hud<GUIBitmap>("HealthBar");
+                GUIText kills = RunScene.Hud<GUIText>("KillsIndicator");
+                seen.Add(bar.Size.X.ToString("0.##") + (bar.Visible ? " shown " : " hidden ") + RunScene.Hud<GUIBitmap>("FlagIndicator").Visible + " " + kills.Text + "@" + kills.Position.X);
             };
             GameRun.Play(GameRun.ToRun + "!a\n", new Dictionary<string, Action>
             {
                 ["a"] = () =>
                 {
                     var hud = (FPSGameManager)Game.Instance.GameManager;
-                    Live.CalmWolves();
+                    RunScene.CalmWolves();
                     look();
-                    Live.Get<HealthComponent>("Player0").AdjustHealth(-50, Live.Find("Wolf1"));
+                    RunScene.Get<HealthComponent>("Player0").AdjustHealth(-50, RunScene.Obj("Wolf1"));
                     hud.UpdatePlayerHasFlag(0, true);
                     hud.UpdatePlayerKills(0, 9, false);
                     look();

@@ -49,7 +49,7 @@ namespace StarterGame.Tests
                     Assert.Equal(1, Flag().Count);
                     Assert.Same(enemy, ((FlagItemSLot)Flag()).FlagStand);
                     Assert.False(enemy.FlagIsHome);
-                    Assert.True(Hud("FlagIndicator").Visible);
+                    Assert.True(Hud<GUIControl>("FlagIndicator").Visible);
                     MoveTo(390);
                 },
                 ["captured"] = () =>
@@ -58,7 +58,7 @@ namespace StarterGame.Tests
                     Assert.True(enemy.FlagIsHome && home.FlagIsHome);
                     TeamClientComponent team = Player<TeamClientComponent>();
                     Assert.True(team.Score == 1 && team.Team.Score == 1 && team.Team.TeamName == "Team0");
-                    Assert.False(Hud("FlagIndicator").Visible);
+                    Assert.False(Hud<GUIControl>("FlagIndicator").Visible);
                 },
             });
 
@@ -118,7 +118,7 @@ namespace StarterGame.Tests
                     {
                         Player<HealthComponent>().AdjustHealth(-amount, source);
                         health.Add(Player<HealthComponent>().Health);
-                        kills.Add(((GUIText)Hud("KillsIndicator")).Text);
+                        kills.Add(Hud<GUIText>("KillsIndicator").Text);
                     };
                     hit(null, 10);
                     hit(player, 10);

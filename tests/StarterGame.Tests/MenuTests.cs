@@ -87,7 +87,7 @@ namespace StarterGame.Tests
             bool kept = false;
             string trial = GameRun.Play(GameRun.ToRun + B + Up + A + "!kept\n", new Dictionary<string, Action>
             {
-                ["kept"] = () => kept = Live.Find("Player0") != null && Live.Find("Wolf7") != null && Game.Instance.Engine.GameTimeScale == 1,
+                ["kept"] = () => kept = RunScene.Obj("Player0") != null && RunScene.Obj("Wolf7") != null && Game.Instance.Engine.GameTimeScale == 1,
             });
             Assert.Contains("message box: Can't Make the Purchase!: To purchase the game, you must sign in", trial);
             Assert.True(kept);
@@ -100,7 +100,7 @@ namespace StarterGame.Tests
             Assert.Contains(@"btn_startscreen @220,374", full);
             Assert.Equal("screen:\nDetectControllerMenu DetectControllerMenu bitmap=data\\images\\GUI\\menu\\StartScreen @0,0\n",
                 GameRun.LastScreen(full).Replace("\r", ""));
-            Assert.Null(Live.Find("Player0"));
+            Assert.Null(RunScene.Obj("Player0"));
             Assert.True(Game.Instance.DetectController);
         }
 
@@ -109,7 +109,7 @@ namespace StarterGame.Tests
         {
             string output = GameRun.Play(GameRun.ToRun + "!calm\nwait 2100\n!scores\nwait 32\n", new Dictionary<string, Action>
             {
-                ["calm"] = Live.CalmWolves,
+                ["calm"] = RunScene.CalmWolves,
                 ["scores"] = () => Game.Instance.HighScores(),
             });
 

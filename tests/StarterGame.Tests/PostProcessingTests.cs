@@ -41,7 +41,7 @@ namespace StarterGame.Tests
 
         private static RenderDemoInputComponent Input()
         {
-            return Live.Get<RenderDemoInputComponent>("Player0");
+            return RunScene.Get<RenderDemoInputComponent>("Player0");
         }
 
         [Fact]

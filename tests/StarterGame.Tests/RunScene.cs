@@ -13,6 +13,8 @@ namespace StarterGame.Tests
     /// </summary>
     internal static class RunScene
     {
+        public static readonly string[] Wolves = { "Wolf1", "Wolf2", "Wolf3", "Wolf4", "Wolf5", "Wolf6", "Wolf7", "WolfAlpha" };
+
         public static TorqueObject Obj(string name) => TorqueObjectDatabase.Instance.FindObject<TorqueObject>(name);
 
         public static T Get<T>(string name) where T : class => Obj(name).Components.FindComponent<T>();
@@ -44,7 +46,7 @@ namespace StarterGame.Tests
         /// </summary>
         public static void CalmWolves()
         {
-            foreach (string wolf in new[] { "Wolf1", "Wolf2", "Wolf3", "Wolf4", "Wolf5", "Wolf6", "Wolf7", "WolfAlpha" })
+            foreach (string wolf in Wolves)
             {
                 Get<AIComponent>(wolf).Enable = false;
                 Get<T3DRigidComponent>(wolf).Velocity = Vector3.Zero;
@@ -67,6 +69,14 @@ namespace StarterGame.Tests
             .Where(o => o.IsRegistered && !o.IsTemplate && o.Name == name)
             .Select(o => o.Components.FindComponent<T3DSceneComponent>().Position).ToList();
 
-        public static GUIControl Hud(string name) => (GUIControl)TorqueObjectDatabase.Instance.FindObject<GUISceneview>("FPSSceneView0").FindObject(name, true);
+        public static T Hud<T>(string name) where T : GUIControl => (T)TorqueObjectDatabase.Instance.FindObject<GUISceneview>("FPSSceneView0").FindObject(name, true);
+
+        public static string Clock() => Hud<GUIText>("ScoreIndicator").Text;
+
+        public static int Count(string item) => Player<T3DInventoryComponent>().Item(item).Count;
+
+        public static Vector3 PlayerAt() => Scene("Player0").Position;
+
+        public static void KillPlayer() => Player<HealthComponent>().AdjustHealth(-1000, Obj("Wolf1"));
     }
 }

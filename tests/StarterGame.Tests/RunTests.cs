@@ -10,58 +10,6 @@ using Assert = Xunit.Assert;
 
 namespace StarterGame.Tests
 {
-    /// <summary>
-    /// Looks into the live game from a check.
-    /// </summary>
-    internal static class Live
-    {
-        public static readonly string[] Wolves = { "Wolf1", "Wolf2", "Wolf3", "Wolf4", "Wolf5", "Wolf6", "Wolf7", "WolfAlpha" };
-
-        public static TorqueObject Find(string name)
-        {
-            return TorqueObjectDatabase.Instance.FindObject<TorqueObject>(name);
-        }
-
-        public static T Get<T>(string name) where T : TorqueComponent
-        {
-            return Find(name).Components.FindComponent<T>();
-        }
-
-        public static T Hud<T>(string name) where T : GUIControl
-        {
-            return (T)TorqueObjectDatabase.Instance.FindObject<GUISceneview>("FPSSceneView0").FindObject(name, true);
-        }
-
-        public static string Clock()
-        {
-            return Hud<GUIText>("ScoreIndicator").Text;
-        }
-
-        public static int Count(string item)
-        {
-            return Get<T3DInventoryComponent>("Player0").Item(item).Count;
-        }
-
-        public static Vector3 PlayerAt()
-        {
-            return Get<T3DSceneComponent>("Player0").Position;
-        }
-
-        /// <summary>
-        /// Stops the wolves, so that no bite changes the player's health.
-        /// </summary>
-        public static void CalmWolves()
-        {
-            foreach (string wolf in Wolves)
-                Get<AIComponent>(wolf).Enable = false;
-        }
-
-        public static void KillPlayer()
-        {
-            Get<HealthComponent>("Player0").AdjustHealth(-1000, Find("Wolf1"));
-        }
-    }
-
     public class RunTests
     {
         [Fact]
@@ -72,13 +20,13 @@ namespace StarterGame.Tests
             {
                 ["run"] = () =>
                 {
-                    Assert.True(Live.Get<FPSPlayerControlComponent>("Player0").IsAlive);
-                    Assert.Equal(100, Live.Get<HealthComponent>("Player0").Health);
-                    foreach (string wolf in Live.Wolves)
-                        wolves.Add(wolf + (Live.Get<AIComponent>(wolf).IsBig ? " big " : " ") + Live.Get<HealthComponent>(wolf).Health);
-                    Assert.Equal("0", Live.Clock());
-                    Assert.Equal("0", Live.Hud<GUIText>("KillsIndicator").Text);
-                    Assert.True(Live.Hud<GUIBitmap>("HealthBar").Visible);
+                    Assert.True(RunScene.Get<FPSPlayerControlComponent>("Player0").IsAlive);
+                    Assert.Equal(100, RunScene.Get<HealthComponent>("Player0").Health);
+                    foreach (string wolf in RunScene.Wolves)
+                        wolves.Add(wolf + (RunScene.Get<AIComponent>(wolf).IsBig ? " big " : " ") + RunScene.Get<HealthComponent>(wolf).Health);
+                    Assert.Equal("0", RunScene.Clock());
+                    Assert.Equal("0", RunScene.Hud<GUIText>("KillsIndicator").Text);
+                    Assert.True(RunScene.Hud<GUIBitmap>("HealthBar").Visible);
                     Assert.Equal(0, Game.Instance.kills);
                     Assert.Equal(20, Game.Instance.wolfBig);
                     Assert.True(Game.Instance.GameOn);
@@ -94,13 +42,13 @@ namespace StarterGame.Tests
         public void TheClockCountsSecondsOnlyWhileAliveAndUnpausedAndKeepsTheBest()
         {
             var clock = new List<string>();
-            Action read = () => clock.Add(Live.Clock() + " " + Game.Instance.gameHighestTime);
+            Action read = () => clock.Add(RunScene.Clock() + " " + Game.Instance.gameHighestTime);
             GameRun.Play(GameRun.ToRun + "!calm\nwait 2000\n!c\n" + MenuTests.B + "wait 2000\n!c\n" + MenuTests.B
                 + "wait 1000\n!c\n!die\nwait 2000\n!c\n", new Dictionary<string, Action>
             {
-                ["calm"] = Live.CalmWolves,
+                ["calm"] = RunScene.CalmWolves,
                 ["c"] = read,
-                ["die"] = Live.KillPlayer,
+                ["die"] = RunScene.KillPlayer,
             });
 
             Assert.Equal(new[] { "2 2", "2 2", "3 3", "3 3" }, clock);
@@ -115,13 +63,13 @@ namespace StarterGame.Tests
             GameRun.Play(GameRun.ToRun + "!calm\nwait 768\n!phase\n" + MenuTests.B + MenuTests.A + "wait 600\n!calm\n!c\nwait 600\n!c\nwait 400\n!c\n"
                 + MenuTests.B + MenuTests.Up + MenuTests.A + "!best\nwait 3000\n", new Dictionary<string, Action>
             {
-                ["calm"] = Live.CalmWolves,
+                ["calm"] = RunScene.CalmWolves,
                 ["phase"] = () =>
                 {
                     Assert.Equal(960, Game.Instance.gametotalTime % 1024);
                     Game.Instance.kills = 5;
                 },
-                ["c"] = () => clock.Add(Live.Clock() + " " + Game.Instance.kills),
+                ["c"] = () => clock.Add(RunScene.Clock() + " " + Game.Instance.kills),
                 ["best"] = () => best = Game.Instance.gameHighestTime,
             }, fullVersion: true);
 
@@ -134,16 +82,16 @@ namespace StarterGame.Tests
         public void PickupsGiveTheFullVersionHealthOrTheirWeapon()
         {
             var seen = new List<string>();
-            Action look = () => seen.Add(Live.Get<HealthComponent>("Player0").Health + " " + Live.Count("GunShotGun") + Live.Count("GunRevolver") + Live.Count("GunRevolverDual")
-                + (Array.Exists(new[] { "Powerup", "ShotGun", "RevolverOne", "RevolverDual" }, n => Live.Find(n) != null) ? " left" : ""));
+            Action look = () => seen.Add(RunScene.Get<HealthComponent>("Player0").Health + " " + RunScene.Count("GunShotGun") + RunScene.Count("GunRevolver") + RunScene.Count("GunRevolverDual")
+                + (Array.Exists(new[] { "Powerup", "ShotGun", "RevolverOne", "RevolverDual" }, n => RunScene.Obj(n) != null) ? " left" : ""));
             string output = GameRun.Play(GameRun.ToRun + "!calm\n!look\n!health\nwait 32\n!look\n!shotgun\nwait 32\n!look\n!revolver\nwait 32\n!look\n!dual\nwait 32\n!look\n", new Dictionary<string, Action>
             {
-                ["calm"] = () => { Live.CalmWolves(); Live.Get<HealthComponent>("Player0").Health = 50; },
+                ["calm"] = () => { RunScene.CalmWolves(); RunScene.Get<HealthComponent>("Player0").Health = 50; },
                 ["look"] = look,
-                ["health"] = () => Game.Instance.CreatePowerup(Live.PlayerAt()),
-                ["shotgun"] = () => Game.Instance.ShotgunPickup(Live.PlayerAt()),
-                ["revolver"] = () => Game.Instance.RevolverPickup(Live.PlayerAt()),
-                ["dual"] = () => Game.Instance.RevolverDualPickup(Live.PlayerAt()),
+                ["health"] = () => Game.Instance.CreatePowerup(RunScene.PlayerAt()),
+                ["shotgun"] = () => Game.Instance.ShotgunPickup(RunScene.PlayerAt()),
+                ["revolver"] = () => Game.Instance.RevolverPickup(RunScene.PlayerAt()),
+                ["dual"] = () => Game.Instance.RevolverDualPickup(RunScene.PlayerAt()),
             }, fullVersion: true);
 
             Assert.Equal(new[] { "50 010", "60 010", "60 110", "60 120", "60 111" }, seen);
@@ -156,12 +104,12 @@ namespace StarterGame.Tests
         public void ATrialPickupShowsTheNoticeForFiveSecondsAndOnlyTheHealthPackGoes()
         {
             var seen = new List<string>();
-            Action look = () => seen.Add(Game.Instance.healthTrial.Visible + " " + Live.Get<HealthComponent>("Player0").Health + " " + Live.Count("GunShotGun")
-                + (Live.Find("Powerup") == null ? "" : " pack") + (Live.Find("ShotGun") == null ? "" : " gun"));
+            Action look = () => seen.Add(Game.Instance.healthTrial.Visible + " " + RunScene.Get<HealthComponent>("Player0").Health + " " + RunScene.Count("GunShotGun")
+                + (RunScene.Obj("Powerup") == null ? "" : " pack") + (RunScene.Obj("ShotGun") == null ? "" : " gun"));
             GameRun.Play(GameRun.ToRun + "!calm\n!drop\nwait 32\n!look\nwait 4800\n!look\nwait 300\n!look\n", new Dictionary<string, Action>
             {
-                ["calm"] = () => { Live.CalmWolves(); Live.Get<HealthComponent>("Player0").Health = 50; },
-                ["drop"] = () => { Game.Instance.CreatePowerup(Live.PlayerAt()); Game.Instance.ShotgunPickup(Live.PlayerAt()); },
+                ["calm"] = () => { RunScene.CalmWolves(); RunScene.Get<HealthComponent>("Player0").Health = 50; },
+                ["drop"] = () => { Game.Instance.CreatePowerup(RunScene.PlayerAt()); Game.Instance.ShotgunPickup(RunScene.PlayerAt()); },
                 ["look"] = look,
             });
 
@@ -172,12 +120,12 @@ namespace StarterGame.Tests
         public void DeathOpensTheGameOverMenuAfterThreeSecondsAndPlayAgainStartsANewRun()
         {
             var seen = new List<string>();
-            Action look = () => seen.Add(Game.Instance.GameOverMenuOn + " " + Game.Instance.kills + " " + (Live.Find("Player0") == null ? "-"
-                : Live.Get<FPSPlayerControlComponent>("Player0").IsAlive + " " + Live.Get<HealthComponent>("Player0").Health));
+            Action look = () => seen.Add(Game.Instance.GameOverMenuOn + " " + Game.Instance.kills + " " + (RunScene.Obj("Player0") == null ? "-"
+                : RunScene.Get<FPSPlayerControlComponent>("Player0").IsAlive + " " + RunScene.Get<HealthComponent>("Player0").Health));
             string output = GameRun.Play(GameRun.ToRun + "!calm\n!die\n!look\nwait 2900\n!look\nwait 200\n!look\n" + MenuTests.A + "wait 600\n!look\n", new Dictionary<string, Action>
             {
-                ["calm"] = () => { Live.CalmWolves(); Game.Instance.kills = 3; },
-                ["die"] = Live.KillPlayer,
+                ["calm"] = () => { RunScene.CalmWolves(); Game.Instance.kills = 3; },
+                ["die"] = RunScene.KillPlayer,
                 ["look"] = look,
             });
 
@@ -194,8 +142,8 @@ namespace StarterGame.Tests
             string output = GameRun.Play(GameRun.ToRun + "!calm\n!die\nwait 3100\n" + MenuTests.B + "!scale\n" + MenuTests.Down + MenuTests.Down + MenuTests.Up + MenuTests.A,
                 new Dictionary<string, Action>
             {
-                ["calm"] = Live.CalmWolves,
-                ["die"] = Live.KillPlayer,
+                ["calm"] = RunScene.CalmWolves,
+                ["die"] = RunScene.KillPlayer,
                 ["scale"] = () => scale = Game.Instance.Engine.GameTimeScale,
             });
 

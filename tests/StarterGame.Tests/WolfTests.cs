@@ -109,7 +109,7 @@ namespace StarterGame.Tests
                     Get<HealthComponent>("Wolf2").AdjustHealth(-40, Obj("Player0"));
                     diedAt = Scene("Wolf2").Position;
                     Assert.True(Ai("Wolf2").HasDied);
-                    Assert.Equal("20", ((GUIText)Hud("KillsIndicator")).Text);
+                    Assert.Equal("20", Hud<GUIText>("KillsIndicator").Text);
                 },
                 ["n"] = () => deadCounts.Add(Game.Instance.deadCount),
                 ["end"] = () =>
