@@ -53,41 +53,6 @@ namespace Microsoft.Xna.Framework.Graphics
             set { _a = value; }
         }
 
-        public static Color TransparentBlack
-        {
-            get { return new Color(0, 0, 0, 0); }
-        }
-
-        public static Color Black
-        {
-            get { return new Color(0, 0, 0, 255); }
-        }
-
-        public static Color White
-        {
-            get { return new Color(255, 255, 255, 255); }
-        }
-
-        public static Color Gray
-        {
-            get { return new Color(128, 128, 128, 255); }
-        }
-
-        public static Color Red
-        {
-            get { return new Color(255, 0, 0, 255); }
-        }
-
-        public static Color Green
-        {
-            get { return new Color(0, 128, 0, 255); }
-        }
-
-        public static Color Blue
-        {
-            get { return new Color(0, 0, 255, 255); }
-        }
-
         public static Color Yellow
         {
             get { return new Color(255, 255, 0, 255); }
