@@ -18,11 +18,6 @@ namespace Microsoft.Xna.Framework
             return value;
         }
 
-        public static float Lerp(float value1, float value2, float amount)
-        {
-            return value1 + (value2 - value1) * amount;
-        }
-
         public static float ToRadians(float degrees)
         {
             return (float)(degrees * Math.PI / 180.0);

@@ -77,20 +77,6 @@ namespace Microsoft.Xna.Framework
         }
 
         /// <summary>
-        /// Row 1.
-        /// </summary>
-        public Vector3 Right
-        {
-            get { return new Vector3(M11, M12, M13); }
-            set
-            {
-                M11 = value.X;
-                M12 = value.Y;
-                M13 = value.Z;
-            }
-        }
-
-        /// <summary>
         /// Row 2.
         /// </summary>
         public Vector3 Up
@@ -128,38 +114,9 @@ namespace Microsoft.Xna.Framework
             return FromNumerics(Num.Matrix4x4.CreateRotationX(radians));
         }
 
-        public static Matrix CreateScale(float scale)
-        {
-            return FromNumerics(Num.Matrix4x4.CreateScale(scale));
-        }
-
-        public static Matrix CreateScale(Vector3 scales)
-        {
-            return FromNumerics(Num.Matrix4x4.CreateScale(scales.ToNumerics()));
-        }
-
         public static Matrix CreateFromQuaternion(Quaternion quaternion)
         {
             return FromNumerics(Num.Matrix4x4.CreateFromQuaternion(quaternion.ToNumerics()));
-        }
-
-        /// <summary>
-        /// A world matrix at position whose Forward is forward and whose Up is as close to up as
-        /// forward allows.
-        /// </summary>
-        public static Matrix CreateWorld(Vector3 position, Vector3 forward, Vector3 up)
-        {
-            return FromNumerics(Num.Matrix4x4.CreateWorld(position.ToNumerics(), forward.ToNumerics(), up.ToNumerics()));
-        }
-
-        /// <summary>
-        /// The inverse; a matrix that has none gives NaN elements.
-        /// </summary>
-        public static Matrix Invert(Matrix matrix)
-        {
-            Num.Matrix4x4 result;
-            Num.Matrix4x4.Invert(matrix.ToNumerics(), out result);
-            return FromNumerics(result);
         }
 
         /// <summary>
