@@ -4,6 +4,7 @@ using System.IO;
 using DesertPhysics;
 using Microsoft.Xna.Framework.GamerServices;
 using Xunit;
+using Assert = Xunit.Assert;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -11,7 +12,7 @@ namespace StarterGame.Tests
 {
     /// <summary>
     /// Runs the game as a user does: Game.Main() with the example's level and a scripted standard
-    /// input. A script line "!name" runs that check between two frames.
+    /// input. A script line "!name" runs that check between two frames; each one must run.
     /// </summary>
     public static class GameRun
     {
@@ -31,7 +32,8 @@ namespace StarterGame.Tests
             TextReader oldIn = Console.In;
             TextWriter oldOut = Console.Out;
             StringWriter output = new StringWriter();
-            Console.SetIn(new ScriptReader(script, checks ?? new Dictionary<string, Action>()));
+            ScriptReader reader = new ScriptReader(script, checks ?? new Dictionary<string, Action>());
+            Console.SetIn(reader);
             Console.SetOut(output);
             Guide.SimulateTrialMode = !fullVersion;
             try
@@ -44,6 +46,8 @@ namespace StarterGame.Tests
                 Console.SetIn(oldIn);
                 Console.SetOut(oldOut);
             }
+            // A check that the game never reached would otherwise pass in silence.
+            Assert.DoesNotContain(reader.Rest().Split('\n'), line => line.StartsWith("!"));
             return output.ToString();
         }
 
@@ -75,6 +79,11 @@ namespace StarterGame.Tests
                     line = _lines.ReadLine();
                 }
                 return line;
+            }
+
+            public string Rest()
+            {
+                return _lines.ReadToEnd();
             }
         }
     }

@@ -73,7 +73,7 @@ namespace StarterGame.Tests
                     var hud = (FPSGameManager)Game.Instance.GameManager;
                     RunScene.CalmWolves();
                     look();
-                    RunScene.Get<HealthComponent>("Player0").AdjustHealth(-50, RunScene.Obj("Wolf1"));
+                    RunScene.Get<HealthComponent>("Player0").AdjustHealth(-30, RunScene.Obj("Wolf1"));
                     hud.UpdatePlayerHasFlag(0, true);
                     hud.UpdatePlayerKills(0, 9, false);
                     look();
@@ -96,8 +96,8 @@ namespace StarterGame.Tests
 
             Assert.Equal(new[]
             {
-                "350 shown False 0@1132", "170 shown True 9@1132", "6.8 hidden True 10@1127",
-                "340 shown False 3@1127", "175 shown False 3@1127", "7 hidden False 3@1127",
+                "350 shown False 0@1132", "245 shown True 9@1132", "7 hidden True 10@1127",
+                "350 shown False 3@1127", "175 shown False 3@1127", "7 hidden False 3@1127",
             }, seen);
         }
     }

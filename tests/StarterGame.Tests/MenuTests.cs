@@ -70,12 +70,9 @@ namespace StarterGame.Tests
         [Fact]
         public void TheFourthSlotClearsTheLevelAndQuitsTheEngine()
         {
-            bool readOn = false;
-            string output = GameRun.Play(GameRun.ToRun + B + Down + Down + Down + A + "!more\nwait 100\n",
-                new Dictionary<string, Action> { ["more"] = () => readOn = true });
+            string output = GameRun.Play(GameRun.ToRun + B + Down + Down + Down + A + "wait 100\n");
 
             Assert.EndsWith("exit\nscreen:\n", output.Replace("\r", ""));
-            Assert.False(readOn);
             Assert.Null(TorqueObjectDatabase.Instance.FindObject<TorqueObject>("Player0"));
             Assert.Null(TorqueObjectDatabase.Instance.FindObject<TorqueObject>("Wolf1"));
             Assert.Null(TorqueObjectDatabase.Instance.FindObject<GUISceneview>("FPSSceneView0"));
@@ -102,6 +99,24 @@ namespace StarterGame.Tests
                 GameRun.LastScreen(full).Replace("\r", ""));
             Assert.Null(RunScene.Obj("Player0"));
             Assert.True(Game.Instance.DetectController);
+        }
+
+        [Fact]
+        public void TheQuitDialogGoesToTheStartScreenOrCloses()
+        {
+            var checks = new Dictionary<string, Action>
+            {
+                ["quit"] = () => Game.Instance.ResetToMenu(),
+                ["run"] = () => Assert.NotNull(RunScene.Obj("Player0")),
+                ["ended"] = () => Assert.Null(RunScene.Obj("Player0")),
+            };
+            string quit = GameRun.Play(GameRun.ToRun + "!quit\nwait 32\n" + A + "wait 100\n!ended\n", checks);
+            Assert.Equal(new[] { "QuitGame" }, Highlights(quit, "QuitGame|GoBack"));
+            Assert.Contains("StartScreen @0,0", GameRun.LastScreen(quit));
+
+            string back = GameRun.Play(GameRun.ToRun + "!quit\nwait 32\n" + Down + A + "wait 100\n!run\n", checks);
+            Assert.Equal(new[] { "QuitGame", "GoBack" }, Highlights(back, "QuitGame|GoBack"));
+            Assert.DoesNotContain("QuitFrame", GameRun.LastScreen(back));
         }
 
         [Fact]

@@ -27,6 +27,7 @@ namespace StarterGame.Tests
                     Assert.Equal("0", RunScene.Clock());
                     Assert.Equal("0", RunScene.Hud<GUIText>("KillsIndicator").Text);
                     Assert.True(RunScene.Hud<GUIBitmap>("HealthBar").Visible);
+                    Assert.True(RunScene.Hud<GUIText>("SecondsIndicator").Visible);
                     Assert.Equal(0, Game.Instance.kills);
                     Assert.Equal(20, Game.Instance.wolfBig);
                     Assert.True(Game.Instance.GameOn);

@@ -104,7 +104,7 @@ namespace StarterGame.Tests
                 ["kill"] = () =>
                 {
                     Ai("Wolf2").Enable = true;
-                    Ai("Wolf2")._soundRandInt = 0;
+                    Ai("Wolf2")._soundRandInt = 1;
                     Game.Instance.kills = 19;
                     Get<HealthComponent>("Wolf2").AdjustHealth(-40, Obj("Player0"));
                     diedAt = Scene("Wolf2").Position;

@@ -347,12 +347,11 @@ namespace StarterGame
 								// Random.Next(25) yields a value from 0 to 24.
 								Game.Instance.randNum = rand.Next(25);
                                 // Runs on exactly the fifth tick after death. The howl counter is
-                                // shared with the bite sounds. At 0 the howl plays and the counter
-                                // moves to 1, at 2 the alternate plays and it resets, and at 1 no
-                                // howl plays.
+                                // shared with the bite sounds. At 0 and 1 the howl plays and the
+                                // counter moves on, and at 2 the alternate plays and it resets.
                                 if (_expireDeath == 5)
                                 {
-                                    if (_soundRandInt < 1)
+                                    if (_soundRandInt < 2)
                                     {
                                         SoundManager.Instance.PlaySound("SoundEffects", "wolf_howl", playerHunt.Length());
                                         _soundRandInt++;

@@ -108,8 +108,8 @@ namespace StarterGame
             }
             // Calculate a new size.
             Vector2 size = health_bar.Size;
-            // Health is taken as a percentage of 100. For example, 50 gives 340 * 0.5 = 170
-            // pixels, and 100 gives the full 340.
+            // Health is taken as a percentage of 100. For example, 50 gives 350 * 0.5 = 175
+            // pixels, and 100 gives the full 350.
             size.X = _maxHealthBarWidth * (health / 100.0f);
             health_bar.Size = size;
             // Hide unless some width is showing.
@@ -377,9 +377,8 @@ namespace StarterGame
                     health_bar.Position = new Vector2(183, view.Size.Y - 140);
                     health_bar.Size = new Vector2(350, 24);
                     health_bar.Visible = true;
-                    // This is the width at full health. It is narrower than the 350 set above, so
-                    // the first health update shrinks the bar to this scale.
-                    _maxHealthBarWidth = 340;
+                    // This is the width at full health, the 350 set above.
+                    _maxHealthBarWidth = 350;
 
                     // Health bar border.
                     GUIBitmap health_border = new GUIBitmap();
@@ -405,6 +404,7 @@ namespace StarterGame
                     flagIndicator.Folder = view;
                     score.Folder = view;
                     scoreIndicator.Folder = view;
+                    secondsIndicator.Folder = view;
                     Game.Instance.reload.Folder = view;
                     kills.Folder = view;
                     killsIndicator.Folder = view;
