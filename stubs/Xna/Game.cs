@@ -57,7 +57,7 @@ namespace Microsoft.Xna.Framework
         }
 
         /// <summary>
-        /// Stand-in hook: runs one frame (calling Update and Draw) and returns false when there
+        /// Stand-in hook: runs one frame (calling Update) and returns false when there
         /// are no more frames. The base has no frames.
         /// </summary>
         protected virtual bool RunFrame()
@@ -93,10 +93,6 @@ namespace Microsoft.Xna.Framework
             List<GameComponent> components = new List<GameComponent>(_components);
             foreach (GameComponent component in components)
                 component.Update(gameTime);
-        }
-
-        protected virtual void Draw(GameTime gameTime)
-        {
         }
 
         void _OnComponentAdded(GameComponent component)

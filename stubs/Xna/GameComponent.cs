@@ -3,16 +3,8 @@ namespace Microsoft.Xna.Framework
 {
     public class GameComponent
     {
-        Game _game;
-
         public GameComponent(Game game)
         {
-            _game = game;
-        }
-
-        public Game Game
-        {
-            get { return _game; }
         }
 
         /// <summary>

@@ -85,7 +85,7 @@ namespace GarageGames.Torque.Core
             TorqueObjectType type;
             if (!_objectTypes.TryGetValue(name, out type))
             {
-                type = new TorqueObjectType(name, 1UL << _objectTypes.Count);
+                type = new TorqueObjectType(1UL << _objectTypes.Count);
                 _objectTypes[name] = type;
             }
             return type;

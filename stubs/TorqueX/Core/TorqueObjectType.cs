@@ -3,18 +3,11 @@ namespace GarageGames.Torque.Core
 {
     public struct TorqueObjectType
     {
-        private readonly string _name;
         private readonly ulong _bits;
 
-        internal TorqueObjectType(string name, ulong bits)
+        internal TorqueObjectType(ulong bits)
         {
-            _name = name;
             _bits = bits;
-        }
-
-        public string Name
-        {
-            get { return _name; }
         }
 
         public ulong Bits

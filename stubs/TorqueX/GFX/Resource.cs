@@ -20,11 +20,6 @@ namespace GarageGames.Torque.GFX
             get { return _instance; }
         }
 
-        public bool IsInvalid
-        {
-            get { return _instance == null; }
-        }
-
         /// <summary>
         /// Releases the resource. Calling it again does nothing.
         /// </summary>

@@ -85,26 +85,6 @@ namespace GarageGames.Torque.GUI
         }
 
         /// <summary>
-        /// True if this control is the canvas content or a dialog, or inside one.
-        /// </summary>
-        internal bool IsOnCanvas
-        {
-            get
-            {
-                TorqueFolder folder = this;
-                while (folder != null)
-                {
-                    if (folder == GUICanvas.Instance)
-                    {
-                        return true;
-                    }
-                    folder = folder.Folder;
-                }
-                return false;
-            }
-        }
-
-        /// <summary>
         /// Moves a child to the end of the list, so it is drawn on top of its siblings.
         /// </summary>
         public void BringObjectToFront(TorqueObject obj)

@@ -3,9 +3,6 @@ namespace GarageGames.Torque.GUI
 {
     public enum HorizSizing
     {
-        Right,
-        Width,
-        Left,
         Center,
         Relative,
     }

@@ -3,9 +3,6 @@ namespace GarageGames.Torque.GUI
 {
     public enum VertSizing
     {
-        Bottom,
-        Height,
-        Top,
         Center,
         Relative,
     }

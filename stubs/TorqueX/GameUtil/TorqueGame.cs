@@ -26,7 +26,6 @@ namespace GarageGames.Torque.GameUtil
         private SceneLoader _sceneLoader;
         private TextReader _input;
         private int _waitFrames;
-        private float _realTime;
         private float _gameTime;
 
         public SceneLoader SceneLoader
@@ -139,7 +138,6 @@ namespace GarageGames.Torque.GameUtil
 
         private void _Frame()
         {
-            _realTime += FrameMilliseconds;
             _engine.RealTimeSchedule._Advance(FrameMilliseconds);
             float gameStep = FrameMilliseconds * _engine.GameTimeScale;
             if (_engine.GameTimeScale != 0.0f)
@@ -151,8 +149,7 @@ namespace GarageGames.Torque.GameUtil
                 RigidCollisionManager.StepAll(dt);
                 ProcessList.Instance._Animate(dt);
             }
-            Update(new GameTime(TimeSpan.FromMilliseconds(_realTime), TimeSpan.FromMilliseconds(FrameMilliseconds),
-                TimeSpan.FromMilliseconds(_gameTime), TimeSpan.FromMilliseconds(gameStep)));
+            Update(new GameTime(TimeSpan.FromMilliseconds(FrameMilliseconds), TimeSpan.FromMilliseconds(gameStep)));
             GUICanvas.Instance.RenderFrame();
             TorqueObjectDatabase.Instance._DeleteMarked();
         }

@@ -19,20 +19,11 @@ namespace GarageGames.Torque.RenderManager
         }
 
         /// <summary>
-        /// Number of quads drawn since the program started.
-        /// </summary>
-        public int QuadCount
-        {
-            get { return _quadCount; }
-        }
-
-        /// <summary>
         /// Draws material over the screen region at position with the given size.
         /// </summary>
         public void RenderQuad(PostProcessMaterial material, Vector2 position, Vector2 size)
         {
             _frameQuads.Add(material);
-            _quadCount++;
         }
 
         internal void _BeginFrame()
@@ -41,6 +32,5 @@ namespace GarageGames.Torque.RenderManager
         }
 
         private List<PostProcessMaterial> _frameQuads = new List<PostProcessMaterial>();
-        private int _quadCount;
     }
 }

@@ -12,11 +12,6 @@ namespace GarageGames.Torque.T3D
     {
         private readonly List<InventoryItemSlot> _itemSlots = new List<InventoryItemSlot>();
 
-        public List<InventoryItemSlot> ItemSlots
-        {
-            get { return _itemSlots; }
-        }
-
         public void AddItemSlot(InventoryItemSlot slot)
         {
             slot.Container = this;

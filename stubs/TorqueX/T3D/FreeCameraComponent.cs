@@ -7,8 +7,8 @@ using GarageGames.Torque.Sim;
 namespace GarageGames.Torque.T3D
 {
     /// <summary>
-    /// While controlled, stick 0 moves the camera (Y forward, X sideways) at Speed units a
-    /// second and stick 1 turns it (X yaw, Y pitch) at TurnSpeed radians a second. Button 8192 of
+    /// While controlled, stick 0 moves the camera (Y forward, X sideways) at 10 units a
+    /// second and stick 1 turns it (X yaw, Y pitch) at 2 radians a second. Button 8192 of
     /// the player's gamepad hands control back to the controller's base object.
     /// </summary>
     public class FreeCameraComponent : T3DCameraComponent, IControllable, ITickObject
@@ -20,8 +20,8 @@ namespace GarageGames.Torque.T3D
         private const int ToggleControlButton = 8192;
 
         private int _playerIndex;
-        private float _speed = 10.0f;
-        private float _turnSpeed = 2.0f;
+        private readonly float _speed = 10.0f;
+        private readonly float _turnSpeed = 2.0f;
         private Vector3 _position = Vector3.Zero;
         private float _yaw;
         private float _pitch;
@@ -31,18 +31,6 @@ namespace GarageGames.Torque.T3D
         {
             get { return _playerIndex; }
             set { _playerIndex = value; }
-        }
-
-        public float Speed
-        {
-            get { return _speed; }
-            set { _speed = value; }
-        }
-
-        public float TurnSpeed
-        {
-            get { return _turnSpeed; }
-            set { _turnSpeed = value; }
         }
 
         public Vector3 Position
@@ -134,8 +122,6 @@ namespace GarageGames.Torque.T3D
 
             FreeCameraComponent copy = (FreeCameraComponent)obj;
             copy.PlayerIndex = PlayerIndex;
-            copy.Speed = Speed;
-            copy.TurnSpeed = TurnSpeed;
             copy.Position = Position;
         }
 

@@ -3,9 +3,5 @@ namespace GarageGames.Torque.T3D
 {
     public interface IFSMObject
     {
-        /// <summary>
-        /// The name of the state the machine is in.
-        /// </summary>
-        string CurrentState { get; }
     }
 }

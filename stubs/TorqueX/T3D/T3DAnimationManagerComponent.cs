@@ -22,11 +22,6 @@ namespace GarageGames.Torque.T3D
             _fsm = new AnimationFSM(this);
         }
 
-        public AnimationFSM FSM
-        {
-            get { return _fsm; }
-        }
-
         public string InitialState
         {
             get { return _initialState; }

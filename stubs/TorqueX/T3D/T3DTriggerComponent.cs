@@ -37,14 +37,6 @@ namespace GarageGames.Torque.T3D
             set { _collidesWith = value; }
         }
 
-        /// <summary>
-        /// The bodies inside the trigger now.
-        /// </summary>
-        public List<T3DRigidComponent> Contents
-        {
-            get { return _inside; }
-        }
-
         public override void CopyTo(TorqueComponent obj)
         {
             base.CopyTo(obj);

@@ -1,5 +1,4 @@
 // Stand-in for the Torque X engine: an instance of a shape, with its animation threads; drawing only records.
-using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using GarageGames.Torque.SceneGraph;
 
@@ -12,17 +11,6 @@ namespace GarageGames.Torque.TS
     {
         public ShapeInstance(Shape shape, bool loadMaterials)
         {
-            _shape = shape;
-        }
-
-        public Shape Shape
-        {
-            get { return _shape; }
-        }
-
-        public int ThreadCount
-        {
-            get { return _threads.Count; }
         }
 
         /// <summary>
@@ -51,17 +39,14 @@ namespace GarageGames.Torque.TS
 
         public Thread AddThread()
         {
-            Thread thread = new Thread();
-            _threads.Add(thread);
-            return thread;
+            return new Thread();
         }
 
         /// <summary>
-        /// Sets the sequence a thread plays, starting at position (0 to 1).
+        /// Sets the sequence a thread plays, starting at position (0 to 1); nothing is posed.
         /// </summary>
         public void SetSequence(Thread thread, int sequence, float position)
         {
-            thread._SetSequence(sequence, position);
         }
 
         /// <summary>
@@ -78,8 +63,6 @@ namespace GarageGames.Torque.TS
             _lastWorldViewIndex = srs.WorldViewIndex;
         }
 
-        private Shape _shape;
-        private List<Thread> _threads = new List<Thread>();
         private int _renderCount;
         private Matrix _lastWorld = Matrix.Identity;
         private int _lastWorldViewIndex;

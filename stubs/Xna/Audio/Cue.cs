@@ -1,6 +1,5 @@
 // Stand-in for the XNA Framework 3.1: Cue, a sound; playing prints a line instead of making a sound.
 using System;
-using System.Collections.Generic;
 
 namespace Microsoft.Xna.Framework.Audio
 {
@@ -8,7 +7,6 @@ namespace Microsoft.Xna.Framework.Audio
     {
         string _name;
         bool _isPlaying;
-        Dictionary<string, float> _variables = new Dictionary<string, float>();
 
         /// <summary>
         /// Stand-in constructor: the real cues come from a sound bank, which is not loaded here.
@@ -16,11 +14,6 @@ namespace Microsoft.Xna.Framework.Audio
         public Cue(string name)
         {
             _name = name;
-        }
-
-        public string Name
-        {
-            get { return _name; }
         }
 
         public bool IsPlaying
@@ -42,16 +35,11 @@ namespace Microsoft.Xna.Framework.Audio
             _isPlaying = false;
         }
 
+        /// <summary>
+        /// Sets a sound bank variable; with no sound bank it changes nothing heard.
+        /// </summary>
         public void SetVariable(string name, float value)
         {
-            _variables[name] = value;
-        }
-
-        public float GetVariable(string name)
-        {
-            float value;
-            _variables.TryGetValue(name, out value);
-            return value;
         }
     }
 }

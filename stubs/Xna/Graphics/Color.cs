@@ -10,14 +10,6 @@ namespace Microsoft.Xna.Framework.Graphics
         byte _b;
         byte _a;
 
-        public Color(byte r, byte g, byte b, byte a)
-        {
-            _r = r;
-            _g = g;
-            _b = b;
-            _a = a;
-        }
-
         /// <summary>
         /// Each channel is clamped to 0..255.
         /// </summary>
@@ -27,30 +19,6 @@ namespace Microsoft.Xna.Framework.Graphics
             _g = (byte)Math.Clamp(g, 0, 255);
             _b = (byte)Math.Clamp(b, 0, 255);
             _a = (byte)Math.Clamp(a, 0, 255);
-        }
-
-        public byte R
-        {
-            get { return _r; }
-            set { _r = value; }
-        }
-
-        public byte G
-        {
-            get { return _g; }
-            set { _g = value; }
-        }
-
-        public byte B
-        {
-            get { return _b; }
-            set { _b = value; }
-        }
-
-        public byte A
-        {
-            get { return _a; }
-            set { _a = value; }
         }
 
         public static Color Yellow

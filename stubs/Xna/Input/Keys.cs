@@ -3,8 +3,6 @@ namespace Microsoft.Xna.Framework.Input
 {
     public enum Keys
     {
-        Enter = 13,
-        Escape = 27,
         Space = 32,
         Left = 37,
         Up = 38,
@@ -12,7 +10,6 @@ namespace Microsoft.Xna.Framework.Input
         Down = 40,
         D1 = 49,
         D2 = 50,
-        D3 = 51,
         A = 65,
         D = 68,
         L = 76,

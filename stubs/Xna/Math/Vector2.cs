@@ -37,36 +37,6 @@ namespace Microsoft.Xna.Framework
             return new Vector2(a.X + b.X, a.Y + b.Y);
         }
 
-        public static Vector2 operator -(Vector2 a, Vector2 b)
-        {
-            return new Vector2(a.X - b.X, a.Y - b.Y);
-        }
-
-        public static Vector2 operator -(Vector2 value)
-        {
-            return new Vector2(-value.X, -value.Y);
-        }
-
-        public static Vector2 operator *(Vector2 a, Vector2 b)
-        {
-            return new Vector2(a.X * b.X, a.Y * b.Y);
-        }
-
-        public static Vector2 operator *(Vector2 value, float scale)
-        {
-            return new Vector2(value.X * scale, value.Y * scale);
-        }
-
-        public static Vector2 operator *(float scale, Vector2 value)
-        {
-            return new Vector2(value.X * scale, value.Y * scale);
-        }
-
-        public static Vector2 operator /(Vector2 value, float divider)
-        {
-            return new Vector2(value.X / divider, value.Y / divider);
-        }
-
         public static bool operator ==(Vector2 a, Vector2 b)
         {
             return a.X == b.X && a.Y == b.Y;

@@ -40,11 +40,6 @@ namespace Microsoft.Xna.Framework
             get { return new Vector3(1.0f, 0.0f, 0.0f); }
         }
 
-        public static Vector3 UnitY
-        {
-            get { return new Vector3(0.0f, 1.0f, 0.0f); }
-        }
-
         public static Vector3 UnitZ
         {
             get { return new Vector3(0.0f, 0.0f, 1.0f); }
@@ -108,14 +103,6 @@ namespace Microsoft.Xna.Framework
             return FromNumerics(Num.Vector3.Max(a.ToNumerics(), b.ToNumerics()));
         }
 
-        /// <summary>
-        /// Transforms a point by a matrix (row vector times matrix, translation included).
-        /// </summary>
-        public static Vector3 Transform(Vector3 position, Matrix matrix)
-        {
-            return FromNumerics(Num.Vector3.Transform(position.ToNumerics(), matrix.ToNumerics()));
-        }
-
         public static Vector3 operator +(Vector3 a, Vector3 b)
         {
             return new Vector3(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
@@ -131,17 +118,7 @@ namespace Microsoft.Xna.Framework
             return new Vector3(-value.X, -value.Y, -value.Z);
         }
 
-        public static Vector3 operator *(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.X * b.X, a.Y * b.Y, a.Z * b.Z);
-        }
-
         public static Vector3 operator *(Vector3 value, float scale)
-        {
-            return new Vector3(value.X * scale, value.Y * scale, value.Z * scale);
-        }
-
-        public static Vector3 operator *(float scale, Vector3 value)
         {
             return new Vector3(value.X * scale, value.Y * scale, value.Z * scale);
         }

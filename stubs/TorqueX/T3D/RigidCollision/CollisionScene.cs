@@ -15,16 +15,6 @@ namespace GarageGames.Torque.T3D.RigidCollision
         private readonly List<CollisionBody> _bodies = new List<CollisionBody>();
         private readonly List<T3DTriggerComponent> _triggers = new List<T3DTriggerComponent>();
 
-        public List<CollisionBody> Bodies
-        {
-            get { return _bodies; }
-        }
-
-        public List<T3DTriggerComponent> Triggers
-        {
-            get { return _triggers; }
-        }
-
         /// <summary>
         /// Lists the bodies whose box lies within Radius of Position; true when any was found.
         /// </summary>

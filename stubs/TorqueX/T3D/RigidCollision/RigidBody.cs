@@ -15,11 +15,6 @@ namespace GarageGames.Torque.T3D.RigidCollision
             _rigidComponent = rigidComponent;
         }
 
-        public T3DRigidComponent RigidComponent
-        {
-            get { return _rigidComponent; }
-        }
-
         /// <summary>
         /// Adds impulse to the velocity; the point of application is ignored (no spin).
         /// </summary>

@@ -1,5 +1,3 @@
-using Microsoft.Xna.Framework.Graphics;
-
 namespace GarageGames.Torque.Materials
 {
     /// <summary>
@@ -7,20 +5,9 @@ namespace GarageGames.Torque.Materials
     /// </summary>
     public class SaturationBloomCombineMaterial : PostProcessMaterial
     {
-        private Texture _texture;
-
         public SaturationBloomCombineMaterial()
         {
             EffectFilename = "SaturationBloomCombineEffect";
-        }
-
-        /// <summary>
-        /// The scene texture the effect reads.
-        /// </summary>
-        public Texture Texture
-        {
-            get { return _texture; }
-            set { _texture = value; }
         }
     }
 }
