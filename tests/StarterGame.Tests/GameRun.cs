@@ -26,6 +26,11 @@ namespace StarterGame.Tests
         /// </summary>
         public const string ToRun = ToMenu + "gamepad0 1024 1\ngamepad0 1024 0\nwait 600\n";
 
+        /// <summary>
+        /// The script lines the last Play left unread.
+        /// </summary>
+        public static string Unread { get; private set; }
+
         public static string Play(string script, Dictionary<string, Action> checks = null, bool fullVersion = false)
         {
             DesertPhysicsLevel.Register();
@@ -47,7 +52,8 @@ namespace StarterGame.Tests
                 Console.SetOut(oldOut);
             }
             // A check that the game never reached would otherwise pass in silence.
-            Assert.DoesNotContain(reader.Rest().Split('\n'), line => line.StartsWith("!"));
+            Unread = reader.Rest();
+            Assert.DoesNotContain(Unread.Split('\n'), line => line.StartsWith("!"));
             return output.ToString();
         }
 

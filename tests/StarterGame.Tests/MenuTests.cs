@@ -73,6 +73,7 @@ namespace StarterGame.Tests
             string output = GameRun.Play(GameRun.ToRun + B + Down + Down + Down + A + "wait 100\n");
 
             Assert.EndsWith("exit\nscreen:\n", output.Replace("\r", ""));
+            Assert.Equal("gamepad0 1024 0\nwait 100\n", GameRun.Unread);
             Assert.Null(TorqueObjectDatabase.Instance.FindObject<TorqueObject>("Player0"));
             Assert.Null(TorqueObjectDatabase.Instance.FindObject<TorqueObject>("Wolf1"));
             Assert.Null(TorqueObjectDatabase.Instance.FindObject<GUISceneview>("FPSSceneView0"));
