@@ -30,9 +30,18 @@ namespace DesertPhysics
             rigidManager.Name = "RigidManager";
             database.Register(rigidManager);
 
+            TorqueObject firePitEffect = _Template("FirePitEffect", null);
+            firePitEffect.Components.AddComponent(new T3DSceneComponent());
+
+            // A shot's blast: two revolver shots kill a 40-health wolf, and a player where a biting
+            // wolf stops (3.5 units from it) is outside it. As a template it never goes off.
+            TorqueObject shotExplosion = _Template("ShotExplosion", null);
+            _AddScene(shotExplosion, "Explosion", Vector3.Zero);
+            shotExplosion.Components.AddComponent(new Explosion { RigidManager = rigidManager, EffectTemplate = firePitEffect, Radius = 1.9f, BaseDamage = 50 });
+
             TorqueObject weapon = _Template("WeaponTemplate", null);
             _AddScene(weapon, "Weapon", Vector3.Zero);
-            weapon.Components.AddComponent(new WeaponComponent());
+            weapon.Components.AddComponent(new RayCastWeaponComponent { ExplosionTemplate = shotExplosion, TargetType = "Enemy", Range = 200 });
             FPSEquipmentRenderComponent weaponRender = new FPSEquipmentRenderComponent();
             weaponRender.ShapeName = @"data\shapes\weapons\revolver\revolversingle.dts";
             weaponRender.SceneGroupName = "Weapon";
@@ -70,7 +79,6 @@ namespace DesertPhysics
             freeCamera.Components.AddComponent(new FreeCameraComponent());
 
             _Template("Orb", null).Components.AddComponent(new T3DSceneComponent());
-            _Template("FirePitEffect", null).Components.AddComponent(new T3DSceneComponent());
 
             _AddSpawnPoint("Team0", new Vector3(405, 265, 50));
             _AddSpawnPoint("Team1", new Vector3(395, 255, 50));

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using GarageGames.Torque.GUI;
 using GarageGames.Torque.T3D;
 using Microsoft.Xna.Framework;
 using Xunit;
@@ -93,6 +94,46 @@ namespace StarterGame.Tests
 
             Assert.Contains(@"reload_button_x", output);
             Assert.DoesNotContain(@"reload_button_x", GameRun.LastScreen(output));
+        }
+
+        [Fact]
+        public void TwoShotsKillTheWolfAheadAndAShotAtNothingHurtsNoWolf()
+        {
+            Vector3 forward = Vector3.Zero;
+            Action behind = () =>
+            {
+                foreach (string wolf in Wolves)
+                    Scene(wolf).Position = PlayerAt() - forward * (10 + Array.IndexOf(Wolves, wolf) * 3);
+            };
+            string shot = Press("keyboard", "L") + "wait 200\n";
+            string output = Calm("!ahead\n" + shot + "!hit\n" + shot + "!killed\n" + shot + "!missed\n", new Checks
+            {
+                ["ahead"] = () =>
+                {
+                    Matrix m = Scene("Player0").Transform;
+                    forward = new Vector3(m.M21, m.M22, m.M23);
+                    behind();
+                    // Where a biting wolf stops.
+                    Scene("Wolf1").Position = PlayerAt() + forward * 3.5f;
+                },
+                ["hit"] = () => Assert.InRange(Get<HealthComponent>("Wolf1").Health, 1, 39),
+                ["killed"] = () =>
+                {
+                    Assert.Equal(0, Get<HealthComponent>("Wolf1").Health);
+                    Assert.Equal("1", Hud<GUIText>("KillsIndicator").Text);
+                    Assert.Equal(5, Game.Instance.revolverAmount);
+                    Assert.Equal(100, Player<HealthComponent>().Health);
+                    behind();
+                },
+                ["missed"] = () =>
+                {
+                    Assert.Equal(4, Game.Instance.revolverAmount);
+                    foreach (string wolf in Wolves)
+                        Assert.Equal(wolf == "WolfAlpha" ? 200 : wolf == "Wolf1" ? 0 : 40, Get<HealthComponent>(wolf).Health);
+                },
+            });
+
+            Assert.Contains("sound: SoundEffects wolf_death", output);
         }
 
         [Fact]

@@ -39,7 +39,7 @@ namespace StarterGame.Tests
         }
 
         /// <summary>
-        /// The game never makes one: an explosion with the level's effect, credited to itself.
+        /// An explosion with the default numbers and the level's effect, credited to itself.
         /// </summary>
         private static void Blast(Vector3 at, bool withManager)
         {
