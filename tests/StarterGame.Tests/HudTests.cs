@@ -22,6 +22,12 @@ namespace StarterGame.Tests
                 ["own"] = () => Assert.DoesNotContain(Game.Instance.GameManager.ViewContainer.Children, c => c is FPSText),
                 ["end"] = () => (manager ?? (FPSGameManager)Game.Instance.GameManager).EndGame(Game.Instance.SceneLoader),
                 ["fps"] = () => fps = ((GUIText)manager.ViewContainer.GetObject(0)).Text,
+                // The same manager starts again after its game ended.
+                ["again"] = () =>
+                {
+                    manager.StartGame(Game.Instance.SceneLoader, "desertPhysics");
+                    Assert.True(manager.GetPlayerSceneview(0).IsRegistered);
+                },
             };
             string script = GameRun.ToRun + "!own\n";
             for (int n = 1; n <= 9; n++)
@@ -45,7 +51,7 @@ namespace StarterGame.Tests
                 };
                 script += "!end\nwait 32\n!start" + n + "\nwait 32\n";
             }
-            string output = GameRun.Play(script + "wait 1100\n!fps\n", checks);
+            string output = GameRun.Play(script + "!end\nwait 32\n!again\nwait 1100\n!fps\n", checks);
 
             Assert.Equal(new[]
             {

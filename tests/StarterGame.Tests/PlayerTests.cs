@@ -51,6 +51,21 @@ namespace StarterGame.Tests
         }
 
         [Fact]
+        public void AQuickTurnLeftNearAFullCircleTurnsTheShortWay()
+        {
+            float before = 0, step = 0;
+            // 95 frames of looking left at 2 rad/s: a heading of about 6.08.
+            Calm("keyboard Left 1\n" + Frames(94) + "keyboard Left 0\n!before\n" + Press("gamepad0", "256") + "!step\n", new Checks
+            {
+                ["before"] = () => before = Heading("Player0"),
+                ["step"] = () => step = (float)Math.IEEERemainder(Heading("Player0") - before, MathHelper.TwoPi),
+            });
+
+            // The first step of the quarter turn, at 5 pi rad/s for 32 ms.
+            Assert.Equal(MathHelper.Pi * 5 * 0.032f, step, 2);
+        }
+
+        [Fact]
         public void AnotherPadIsIgnoredAndADeadPlayerNeitherWalksNorFires()
         {
             Vector3 at = Vector3.Zero;

@@ -116,7 +116,7 @@ namespace StarterGame.Tests
                     Game game = Game.Instance;
                     game.CreateTrigger();
                     game.SpawnOrb(new Vector3(1, 2, 3));
-                    game.CreateSphere(Vector3.Zero);
+                    game.CreateSphere(new Vector3(4, 5, 6));
                     game.NPCPos = new Vector3(410, 270, 50);
                     game.SpawnEnemyQueue = "Wolf9";
                     game.SpawnEnemyInTime();
@@ -125,6 +125,7 @@ namespace StarterGame.Tests
                     Assert.Equal(trigger, Scene("Trigger").Position);
                     Assert.Equal(new List<Vector3> { new Vector3(1, 2, 3) }, Copies("Orb"));
                     Assert.Equal(2, Get<T3DSphere>("Sphere").Radius);
+                    Assert.Equal(new Vector3(4, 5, 6), Get<T3DSphere>("Sphere").SceneGroup.Position);
                     Assert.Equal(game.NPCPos, Scene("Wolf9").Position);
                     Assert.True(Get<AIComponent>("Wolf9").IsAlive);
                     Assert.Equal(125, Health("Player0"));

@@ -538,7 +538,7 @@ namespace StarterGame
                             playerHunt = Vector3.Subtract(target.Position, _mySceneComponent.Position);
                             moveVector = Vector3.Negate(velocity);
                             _rigidComponent.Velocity = (playerHunt * -0.25f);
-                            _enemyAngle = (float)Math.Atan2(moveVector.Y, moveVector.Z) + ((float)Math.PI / 2.0f);
+                            _enemyAngle = (float)Math.Atan2(moveVector.Y, moveVector.X) + ((float)Math.PI / 2.0f);
                             break;
 
                         case AiMode.FollowPath:
@@ -590,9 +590,8 @@ namespace StarterGame
             ai._hasDied = _hasDied;
             ai._turnSpeed = _turnSpeed;
             ai._moveSpeed = _moveSpeed;
-            // The list is assigned by reference, so the copy and this component share one Targets
-            // list. Markers added by either component's registration land in that single list.
-            ai._arrayTargets = _arrayTargets;
+            // The copy gets its own Targets list, so the markers its registration adds stay its own.
+            ai._arrayTargets = new List<TorqueObject>(_arrayTargets);
             // Sound names, rage, hunt, the timeout and the tick and time maxima are not copied.
             // The copy starts calm, with default timing.
             ai._tickPeriod = _tickPeriod;

@@ -246,8 +246,9 @@ namespace StarterGame
                     pos = comp.SceneGroup.Position;
                     dist = Vector3.Distance(pos, SceneGroup.Position);
                     // Damage uses the centre-to-centre distance rather than the intersection
-                    // point. Example: base 30, radius 10, distance 5 gives 15.
-                    damage = _baseDamage * ((_radius - (dist * _damageFalloff)) / _radius);
+                    // point. Example: base 30, radius 10, distance 5 gives 15; a centre beyond the
+                    // radius gives 0.
+                    damage = Math.Max(0.0f, _baseDamage * ((_radius - (dist * _damageFalloff)) / _radius));
                     healthComp.Wrap.AdjustHealth(-damage, _damageSource);
                 }
             }

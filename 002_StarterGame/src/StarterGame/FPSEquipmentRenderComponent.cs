@@ -59,7 +59,7 @@ namespace StarterGame
                 // does not retry.
                 if (File.Exists(_firstPersonShapeName))
                 {
-                    FileStream inFS = new FileStream(_firstPersonShapeName, FileMode.Open);
+                    using FileStream inFS = new FileStream(_firstPersonShapeName, FileMode.Open);
                     ShapeReader reader = new ShapeReader();
 
                     Shape shape = reader.ReadShape(inFS);
@@ -215,7 +215,7 @@ namespace StarterGame
 
             // Imports into the first-person shape as well; the existing instance keeps the shape
             // it was created from.
-            FileStream inFS = new FileStream(sequenceName, FileMode.Open);
+            using FileStream inFS = new FileStream(sequenceName, FileMode.Open);
 
             ShapeReader reader = new ShapeReader(_firstPersonShape);
 

@@ -504,6 +504,7 @@ namespace StarterGame
             {
                 ViewContainer.GetObject(i).MarkForDelete = true;
             }
+            _playerSceneViewAssignments.Clear();
         }
 
         protected virtual void _AssignSceneViews()
@@ -521,7 +522,7 @@ namespace StarterGame
                 if (teamClient != null && teamClient.IsHuman)
                 {
                     // Find the corresponding local view.
-                    GUISceneview guiView = TorqueObjectDatabase.Instance.FindObject<GUISceneview>(_sceneViewName + i);
+                    GUISceneview guiView = TorqueObjectDatabase.Instance.FindObject<GUISceneview>(_sceneViewName + cur_local_player);
 
                     // Find their camera and assign it.
                     T3DCameraComponent camera = playerObject.Components.FindComponent<T3DCameraComponent>();

@@ -86,7 +86,8 @@ namespace StarterGame
 
         public void ReloadWeapon(float val)
         {
-            _controlComponent.ReloadWeapon(val);
+            if (_controlComponent != null)
+                _controlComponent.ReloadWeapon(val);
         }
 
         public void DropFlag(float val)
@@ -113,9 +114,9 @@ namespace StarterGame
                 }
                 else
                 {
-                    // The step is negative when the target is below the current heading, or more
-                    // than π above it.
-                    if (_playerAngle > _turnTo || _turnTo - _playerAngle > MathHelper.Pi)
+                    // The step is negative when the target is less than π below the current
+                    // heading, or more than π above it.
+                    if ((_playerAngle > _turnTo && _playerAngle - _turnTo < MathHelper.Pi) || _turnTo - _playerAngle > MathHelper.Pi)
                         dtheta = -dtheta;
                     _playerAngle = (_playerAngle + dtheta) % MathHelper.TwoPi;
                 }
@@ -328,7 +329,7 @@ namespace StarterGame
 
             if (_controlComponent != null)
             {
-                if (move.Levers[0].Value < 0.1f)
+                if (move.Levers.Count > 0 && move.Levers[0].Value < 0.1f)
                 {
                     _controlComponent.ResetShot();
                 }
@@ -339,8 +340,8 @@ namespace StarterGame
         {
             base._PostRegister();
 
-            // Either may be null if the owner lacks the component; CycleWeapons and DropFlag check
-            // for that.
+            // Either may be null if the owner lacks the component; CycleWeapons, ReloadWeapon and
+            // DropFlag check for that.
             _controlComponent = base.Owner.Components.FindComponent<FPSPlayerControlComponent>();
             _controllerComponent = base.Owner.Components.FindComponent<ControllerComponent>();
         }

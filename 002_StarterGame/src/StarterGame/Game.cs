@@ -34,7 +34,7 @@ namespace StarterGame
         /// Current and maximum rounds for each weapon, used in pairs.
         /// </summary>
         public int shotgunAmount = 4;
-        public int shotgunMax = 3;
+        public int shotgunMax = 4;
 
         public int revolverAmount = 7;
         public int revolverMax = 7;
@@ -327,7 +327,9 @@ namespace StarterGame
         {
             TorqueObject obj = new TorqueObject();
             T3DSceneComponent sceneComponent = new T3DSceneComponent();
-            sceneComponent.Position = new Vector3(0, 0, 0);
+            sceneComponent.SceneGroup = "Sphere";
+            sceneComponent.Position = position;
+            obj.Components.AddComponent(sceneComponent);
             obj.Name = "Sphere";
 
             // Create a sphere client (basic scenegraph object)

@@ -230,6 +230,8 @@ namespace StarterGame
         protected virtual void _DestroyGUI()
         {
             // make sure this gets destroyed
+            if (_fpsText != null)
+                _fpsText.MarkForDelete = true;
             _fpsText = null;
 
             // Detaching the content removes the whole container, views included, from the canvas.

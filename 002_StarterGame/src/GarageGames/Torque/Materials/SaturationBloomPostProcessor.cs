@@ -109,6 +109,9 @@ namespace GarageGames.Torque.Materials
             // extract bright parts of image
 
             RenderManager.SceneRenderer.RenderManager.RenderQuad(_extractMaterial, position, size);
+
+            // re-enable alpha blending
+            GFXDevice.Instance.Device.RenderState.AlphaBlendEnable = true;
         }
     }
 }
