@@ -157,6 +157,13 @@ namespace StarterGame.Tests
                     Assert.Equal("Player1", second.Name);
                     Assert.Contains("player_orange", second.Components.FindComponent<T3DTSRenderComponent>().ShapeName);
                     Assert.Equal(new Vector3(395, 255, 50), second.Components.FindComponent<T3DSceneComponent>().Position);
+
+                    // A second two-player game leaves the shared weapon templates as the first scaled them.
+                    DMGameType twoPlayers = new DMGameType { PlayerTemplateName = "Player" };
+                    twoPlayers.StartGame(2);
+                    twoPlayers.EndGame();
+                    twoPlayers.StartGame(2);
+                    Assert.Equal(0.75f, Get<FPSEquipmentRenderComponent>("MachineGunTemplate").FirstPersonAttachOffset.Z);
                 },
             });
         }

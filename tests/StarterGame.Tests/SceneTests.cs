@@ -63,10 +63,13 @@ namespace StarterGame.Tests
                     Scene("Wolf2").Position = at + new Vector3(3, 0, 0);
                     Scene("Wolf3").Position = at + new Vector3(0, -8, 0);
                     Scene("Wolf4").Position = at + new Vector3(20, 0, 0);
+                    Scene("Wolf5").Position = at;
                     Blast(at, true);
 
-                    // Base 30 damage and 80 push, falling off linearly to 0 at the radius of 10.
-                    Assert.Equal(new[] { 85f, 19f, 34f, 40f }, new[] { Health("Player0"), Health("Wolf2"), Health("Wolf3"), Health("Wolf4") });
+                    // Base 30 damage and 80 push, falling off linearly to 0 at the radius of 10;
+                    // a body at the centre takes it all but has no direction to be pushed in.
+                    Assert.Equal(new[] { 85f, 19f, 34f, 40f, 10f }, new[] { Health("Player0"), Health("Wolf2"), Health("Wolf3"), Health("Wolf4"), Health("Wolf5") });
+                    Assert.Equal(Vector3.Zero, Body("Wolf5").Velocity);
                     Assert.Equal(new Vector3(0, 40, 0), Body("Player0").Velocity);
                     Assert.Equal(new Vector3(56, 0, 0), Body("Wolf2").Velocity);
                     Assert.Equal(new Vector3(0, -16, 0), Body("Wolf3").Velocity);

@@ -217,8 +217,9 @@ namespace StarterGame
                         magnitude = _baseForceMagnitude * 
                             ((_radius - (mag * _forceFalloff)) / _radius);
 
-                        // get new impulse
-                        impulse = (dif / mag);
+                        // get new impulse; a body at the blast centre has no direction to be
+                        // pushed in.
+                        impulse = mag > 0.0f ? (dif / mag) : Vector3.Zero;
                         impulse *= magnitude;
 
                         comp.RigidBody.ApplyImpulse(

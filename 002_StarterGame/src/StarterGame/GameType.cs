@@ -89,8 +89,8 @@ namespace StarterGame
 
         /// <summary>
         /// With two players, the first-person Z offset of the machine gun and grenade launcher
-        /// templates is scaled to 0.75. The templates are changed in place, so every two-player
-        /// start shrinks them again, for example 1.0 -&gt; 0.75 -&gt; 0.5625.
+        /// templates is scaled to 0.75. The templates are shared and changed in place, so each is
+        /// scaled only at the first two-player start that finds it.
         /// </summary>
         public virtual void StartGame(int playerCount)
         {
@@ -99,13 +99,13 @@ namespace StarterGame
                     TorqueObject equipmentTemplate = TorqueObjectDatabase.Instance.FindObject<TorqueObject>("MachineGunTemplate");
                     FPSEquipmentRenderComponent fpsRenderComp = equipmentTemplate.Components.FindComponent<FPSEquipmentRenderComponent>();
                     Vector3 attachOffset = fpsRenderComp.FirstPersonAttachOffset;
-                    attachOffset.Z = attachOffset.Z * 0.75f;
+                    attachOffset.Z = attachOffset.Z * (_scaledForTwoPlayers.Add(fpsRenderComp) ? 0.75f : 1.0f);
                     fpsRenderComp.FirstPersonAttachOffset = attachOffset;
 
                     TorqueObject equipmentTemplate2 = TorqueObjectDatabase.Instance.FindObject<TorqueObject>("GrenadeLauncherTemplate");
                     FPSEquipmentRenderComponent fpsRenderComp2 = equipmentTemplate2.Components.FindComponent<FPSEquipmentRenderComponent>();
                     Vector3 attachOffset2 = fpsRenderComp2.FirstPersonAttachOffset;
-                    attachOffset2.Z = attachOffset2.Z * 0.75f;
+                    attachOffset2.Z = attachOffset2.Z * (_scaledForTwoPlayers.Add(fpsRenderComp2) ? 0.75f : 1.0f);
                     fpsRenderComp2.FirstPersonAttachOffset = attachOffset2;
                 }
             
@@ -347,6 +347,7 @@ namespace StarterGame
         private bool _teamDamage = false;
         private bool _selfDamage = true;
         private int _respawnTimeout = 3000;
+        private static HashSet<FPSEquipmentRenderComponent> _scaledForTwoPlayers = new HashSet<FPSEquipmentRenderComponent>();
     }
 
     //------------------------------------------------------------------
