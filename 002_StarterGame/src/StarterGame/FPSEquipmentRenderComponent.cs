@@ -196,7 +196,7 @@ namespace StarterGame
             for (int i = 0; i < _firstPersonThreadInterfaces.Count; i++)
             {
                 // auto advance all threads, including the Ambient thread
-                if ((_threadAutoAdvance & (1 << i)) != 0)
+                if ((_threadAutoAdvance & (1 << i)) != 0 && _firstPersonThreadInterfaces[i] != null)
                 {
                     // Advance the thread on this shape
                     _firstPersonThreadInterfaces[i].Value.AdvanceTime(dt);
@@ -232,6 +232,13 @@ namespace StarterGame
         {
             if (_firstPersonShape == null || _firstPersonShapeInstance == null || threadName == null)
             {
+                // A null entry for a base thread keeps later first-person threads at its indices.
+                if (_shapeInstance != null)
+                {
+                    if (_firstPersonThreadInterfaces == null)
+                        _firstPersonThreadInterfaces = new List<ValueInPlaceInterface<Thread>>();
+                    _firstPersonThreadInterfaces.Add(null);
+                }
                 return base.AddThread(threadName, startSequence, autoAdvance);
             }
 
