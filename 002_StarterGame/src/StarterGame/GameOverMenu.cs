@@ -129,7 +129,6 @@ namespace StarterGame
             GarageGames.Torque.T3D.XTerrain.TerrainChunk.UseTestMaterial = false;
             TorqueEngineComponent.Instance.PostProcessor = null;
             _loadingScreen.Visible = true;
-            GUICanvas.Instance.SetContentControl(_loadingScreen);
 
             Game.Instance.GameOverMenuOn = false;
 
