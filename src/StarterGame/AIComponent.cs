@@ -628,7 +628,7 @@ namespace StarterGame
                     _sceneView = TorqueObjectDatabase.Instance.FindObject<GUISceneview>("FPSSceneView0");
                 }
 
-                GUIText killsFinal = (_sceneView as TorqueFolder).FindObject("KillsIndicator", true) as GUIText;
+                GUIText killsFinal = _sceneView.FindObject("KillsIndicator", true) as GUIText;
                 // If the kills text cannot be found, the kill is not counted at all.
                 if (killsFinal == null)
                 {

@@ -269,7 +269,7 @@ namespace StarterGame
 
             ValueInPlaceInterface<Transform3D> trans = clone.Components.GetInterface<
                 ValueInPlaceInterface<Transform3D>>("transform3d",
-                    string.Empty) as ValueInPlaceInterface<Transform3D>;
+                    string.Empty);
 
             if (trans != null)
             {

@@ -133,7 +133,7 @@ namespace StarterGame
             Quaternion rot = SceneGroup.Rotation;
             float zSin = 2.0f * rot.Z * rot.W;
             float zCos = (1.0f - 2.0f * rot.Z * rot.Z);
-            _playerAngle = (float)Math.Atan((double)(zSin / zCos));
+            _playerAngle = (float)Math.Atan(zSin / zCos);
 
             // check and see if we're upside down
             Quaternion test = Quaternion.CreateFromYawPitchRoll(0.0f, 0.0f, _playerAngle);

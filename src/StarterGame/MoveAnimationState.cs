@@ -46,8 +46,7 @@ namespace StarterGame
 
             if (player != null)
             {
-                FPSPlayerControlComponent pC = player as FPSPlayerControlComponent;
-                if (!pC.IsAlive)
+                if (!player.IsAlive)
                 {
                     return "Dead";
                 }
@@ -72,7 +71,6 @@ namespace StarterGame
 
             // The vertical component is dropped, so falling or jumping does not count as walking.
             vel.Z = 0;
-            vel.Length();
             if (player == null)
             {
                 if(npcHealth.HasDied)

@@ -340,8 +340,6 @@ namespace StarterGame
             }
             else
             {
-                Matrix transform = SceneGroup.Transform;
-                MatrixUtil.MatrixGetRow(1, ref transform);
                 // Yaw is negated so pushing the stick right turns the turret clockwise; stick
                 // input inside ±0.2 is dropped as a dead zone for yaw only.
                 float yawMove = -move.Sticks[0].X;
