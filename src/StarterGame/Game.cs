@@ -1037,15 +1037,15 @@ namespace StarterGame
                     char padding = '.';
 
                     
-                    GUIText screenFPS = _sceneView.FindObject("ScoreIndicator", true) as GUIText;
-                    if (screenFPS == null)
+                    GUIText scoreIndicator = _sceneView.FindObject("ScoreIndicator", true) as GUIText;
+                    if (scoreIndicator == null)
                         return;
 
                     timePassed = seconds;
 
                     // A pad width of 0 never pads, so this shows the plain number of seconds, such
                     // as "37".
-                    screenFPS.Text = timePassed.ToString().PadRight(0, padding);
+                    scoreIndicator.Text = timePassed.ToString().PadRight(0, padding);
                     
                 }
             }

@@ -66,19 +66,19 @@ namespace StarterGame
                 vel = comp.Velocity;
             }
 
-            AIComponent npcHealth =
+            AIComponent npcAI =
 				owner.Components.FindComponent<AIComponent>();
 
             // The vertical component is dropped, so falling or jumping does not count as walking.
             vel.Z = 0;
             if (player == null)
             {
-                if(npcHealth.HasDied)
+                if(npcAI.HasDied)
                 {
                     vel = new Vector3(0, 0, 0);
                     return "Dead";
                 }
-                if (vel.Length() <= 0.01 && npcHealth.InAttackRange)
+                if (vel.Length() <= 0.01 && npcAI.InAttackRange)
                 {
                     return "AttackR";
                 }

@@ -139,8 +139,8 @@ namespace StarterGame
         protected T3DSceneComponent _aimTarget;
         public T3DSceneComponent AimTarget { get { return _aimTarget; } }
 
-        protected bool _isAimTargetIsHostile = false;
-        public bool IsAimTargetHostile { get { return _isAimTargetIsHostile; } }
+        protected bool _isAimTargetHostile = false;
+        public bool IsAimTargetHostile { get { return _isAimTargetHostile; } }
 
         /// <summary>
         /// Detection is skipped entirely while this is null, so an unset manager leaves the turret
@@ -458,7 +458,7 @@ namespace StarterGame
                         // The hostile flag stays set from earlier scans until a scan finds no
                         // target, so later non-hostiles are skipped even before a hostile appears
                         // in this pass.
-                        _isAimTargetIsHostile = true;
+                        _isAimTargetHostile = true;
 
                         // Later hostile results overwrite earlier ones unless the current target
                         // turns up, which stops the loop and keeps it.
@@ -472,7 +472,7 @@ namespace StarterGame
                     {
                         // If we find a target like this, we want to make sure we don't
                         // overwrite a hostile target we already found.
-                        if (!_isAimTargetIsHostile)
+                        if (!_isAimTargetHostile)
                         {
                             // If our target was a non-hostile, make sure the velocity is in our interest threshold.
                             if (rigid.Velocity.Length() > _objectVelocityInterestThreshold)
@@ -480,7 +480,7 @@ namespace StarterGame
                                 // set the target, but only if it isn't the one we had before, that way we don't keep 'restarting' aim.
                                 if (_aimTarget == null || attackingTarget != _aimTarget)
                                 {
-                                    _isAimTargetIsHostile = false;
+                                    _isAimTargetHostile = false;
                                     attackingTarget = rigid.SceneGroup;
                                 }
                             }
@@ -495,7 +495,7 @@ namespace StarterGame
             // make sure we don't have a hostile alert if we don't have a target
             if (_aimTarget == null)
             {
-                _isAimTargetIsHostile = false;
+                _isAimTargetHostile = false;
             }
         }
 
@@ -598,7 +598,7 @@ namespace StarterGame
 
             // Fires only under AI, on a hostile, within the threshold on both axes; player control
             // always clears _isFiring here.
-            if (ai && _isAimTargetIsHostile && Math.Abs(_currentYaw - destinationYaw) < MathHelper.ToRadians(_accuracyAttackTreshold)
+            if (ai && _isAimTargetHostile && Math.Abs(_currentYaw - destinationYaw) < MathHelper.ToRadians(_accuracyAttackTreshold)
                 && Math.Abs(_currentPitch - destinationPitch) < MathHelper.ToRadians(_accuracyAttackTreshold))
             {
                 _isFiring = true;
